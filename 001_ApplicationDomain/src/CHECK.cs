@@ -141,4 +141,37 @@ namespace Application.Domain
 		[XmlAttribute("sum")]
 		public double Sum { get; set; }
 	}
+
+	/// <summary>
+	/// A guest of the check, one per PERSON element of CHECKPERSONS.
+	/// </summary>
+	public class PERSON
+	{
+	}
+
+	/// <summary>An ordered item of the check, one per LINE element of CHECKLINES.</summary>
+	public class LINE
+	{
+	}
+
+	/// <summary>
+	/// A menu category of the check, one per CATEG element of CHECKCATEGS.
+	/// </summary>
+	public class CATEGORY
+	{
+	}
+
+	/// <summary>
+	/// A discount on the check, one per DISCOUNT element of CHECKDISCOUNTS.
+	/// </summary>
+	public class DISCOUNT
+	{
+	}
+
+	/// <summary>
+	/// A tax on the check, one per TAX element of CHECKTAXES.
+	/// </summary>
+	public class TAX
+	{
+	}
 }
