@@ -424,9 +424,7 @@ namespace Application.Utilities
 
         public static bool EndOfMonth(DateTime date)
         {
-            // Compares the full DateTime, so only midnight on the last day matches. Any time of
-            // day makes this false, unlike FirstOfMonth, which checks only the day.
-            return date == new DateTime(date.Year, date.Month, DateTime.DaysInMonth(date.Year, date.Month));
+            return date.Day == DateTime.DaysInMonth(date.Year, date.Month);
         }
 
         public static string FormatDate(string date)
