@@ -46,7 +46,7 @@ namespace Application.Tests
 				if (request.Url.AbsolutePath == "/missing")
 					context.Response.StatusCode = 404;
 				if (request.Url.AbsolutePath == "/slow")
-					Thread.Sleep(3 * int.Parse(Utils.GetAppSetting("HttpTimeout")));
+					Thread.Sleep(2 * int.Parse(Utils.GetAppSetting("HttpTimeout")));
 				var answer = Encoding.UTF8.GetBytes("answer to " + method);
 				try
 				{
@@ -112,7 +112,7 @@ namespace Application.Tests
 		[Fact]
 		public void TimesOutAfterHttpTimeout()
 		{
-			Assert.Equal("1000", Utils.GetAppSetting("HttpTimeout"));
+			Assert.Equal("3000", Utils.GetAppSetting("HttpTimeout"));
 			Assert.Null(Utils.httpGet(server + "slow"));
 		}
 	}
