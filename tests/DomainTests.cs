@@ -67,10 +67,10 @@ namespace Application.Tests
 			var info = Utils.Deserialize<CardInfoRs>(reply).CardInfoEx;
 			var infoEx = Utils.Deserialize<CardInfoExRs>(reply).CardInfoEx;
 			Assert.Equal(21, names.Count);
-			foreach (var property in typeof(CardInfoEx).GetProperties().Where(p => p.Name != "Result"))
+			foreach (var name in names)
 			{
-				Assert.Equal("v" + property.Name, property.GetValue(info));
-				Assert.Equal("v" + property.Name, property.GetValue(infoEx));
+				Assert.Equal("v" + name, typeof(CardInfoEx).GetProperty(name).GetValue(info));
+				Assert.Equal("v" + name, typeof(CardInfoEx).GetProperty(name).GetValue(infoEx));
 			}
 			Assert.Equal(0, infoEx.Result);
 
@@ -94,8 +94,9 @@ namespace Application.Tests
 
 			const string reply = "<Root><TransactionsEx Result=\"1\"/><OutBuf OutKind=\"2\"><TRRESPONSE error_code=\"{0}\" err_text=\"done\">" +
 				"<TRANSACTION cardcode=\"778899\" ext_id=\"55\" num=\"6\" slip=\"slip text\" value=\"10.25\"/></TRRESPONSE></OutBuf></Root>";
-			var rs = Utils.Deserialize<TransactionRs>(string.Format(reply, "7"));
-			var exRs = Utils.Deserialize<TransactionsExRs>(string.Format(reply, "7"));
+			var withCode = string.Format(reply, "7");
+			var rs = Utils.Deserialize<TransactionRs>(withCode);
+			var exRs = Utils.Deserialize<TransactionsExRs>(withCode);
 			foreach (var (result, outBuf) in new[] { (rs.Result, rs.OutBuf), (exRs.Result, exRs.OutBuf) })
 			{
 				var t = outBuf.TRRESPONSE.TRANSACTION;
