@@ -105,10 +105,10 @@ namespace Application.Utilities
                             using (var xmlWriter = XmlWriter.Create(textWriter, settings))
                             {
                                 xslTransform.Transform(_xmlReader, xmlWriter);
-                                // Read before the XmlWriter is disposed. Any output still buffered
-                                // in the writer may be missing from the returned string.
-                                return textWriter.ToString();
                             }
+                            // Read only after the inner using has disposed the XmlWriter, so all
+                            // buffered output has been flushed into the string.
+                            return textWriter.ToString();
                         }
                     }
                 }
