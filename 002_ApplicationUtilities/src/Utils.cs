@@ -188,9 +188,11 @@ namespace Application.Utilities
                 if (!string.IsNullOrEmpty(timeout))
                     httpWebRequest.Timeout = Int32.Parse(timeout);
 
-                var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8);
-                return streamReader.ReadToEnd();
+                using (var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse())
+                using (var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
+                {
+                    return streamReader.ReadToEnd();
+                }
             }
             catch
             {
@@ -221,9 +223,11 @@ namespace Application.Utilities
                 requestStream.Write(byteArray, 0, byteArray.Length);
                 requestStream.Close();
 
-                var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8);
-                result = streamReader.ReadToEnd();
+                using (var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse())
+                using (var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
+                {
+                    result = streamReader.ReadToEnd();
+                }
             }
             catch (Exception ex)
             {
@@ -259,9 +263,11 @@ namespace Application.Utilities
                 requestStream.Write(byteArray, 0, byteArray.Length);
                 requestStream.Close();
 
-                var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8);
-                result = streamReader.ReadToEnd();
+                using (var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse())
+                using (var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
+                {
+                    result = streamReader.ReadToEnd();
+                }
             }
             catch (Exception ex)
             {
@@ -330,23 +336,26 @@ namespace Application.Utilities
                 var headerbytes = Encoding.UTF8.GetBytes(header);
                 rs.Write(headerbytes, 0, headerbytes.Length);
 
-                var fileStream = new FileStream(file, FileMode.Open, FileAccess.Read);
-                var buffer = new byte[2048];
-                var bytesRead = 0;
-                while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
+                using (var fileStream = new FileStream(file, FileMode.Open, FileAccess.Read))
                 {
-                    rs.Write(buffer, 0, bytesRead);
+                    var buffer = new byte[2048];
+                    var bytesRead = 0;
+                    while ((bytesRead = fileStream.Read(buffer, 0, buffer.Length)) != 0)
+                    {
+                        rs.Write(buffer, 0, bytesRead);
+                    }
                 }
-                fileStream.Close();
 
                 // The closing boundary carries the trailing "--" that ends the multipart body.
                 var trailer = System.Text.Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
                 rs.Write(trailer, 0, trailer.Length);
                 rs.Close();
 
-                var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse();
-                var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8);
-                result = streamReader.ReadToEnd();
+                using (var httpResponse = (HttpWebResponse)httpWebRequest.GetResponse())
+                using (var streamReader = new StreamReader(httpResponse.GetResponseStream(), Encoding.UTF8))
+                {
+                    result = streamReader.ReadToEnd();
+                }
             }
             catch (Exception ex)
             {
