@@ -69,29 +69,29 @@ namespace Application.Utilities
             if (string.IsNullOrEmpty(xml))
                 return default(T);
 
-            var xmldoc = new XmlSerializer(typeof(T));
+            var serializer = new XmlSerializer(typeof(T));
             var settings = new XmlReaderSettings();
 
             using (var textReader = new StringReader(xml))
             {
                 using (var xmlReader = XmlReader.Create(textReader, settings))
                 {
-                    return (T)xmldoc.Deserialize(xmlReader);
+                    return (T)serializer.Deserialize(xmlReader);
                 }
             }
         }
 
         public static string Transform(string xml, string xsl)
         {
-            using (var xslReader = new StringReader(xsl))
+            using (var xslTextReader = new StringReader(xsl))
             {
-                using (var xmlReader = new StringReader(xml))
+                using (var xmlTextReader = new StringReader(xml))
                 {
-                    using (var _xslReader = XmlReader.Create(xslReader))
-                    using (var _xmlReader = XmlReader.Create(xmlReader))
+                    using (var xslReader = XmlReader.Create(xslTextReader))
+                    using (var xmlReader = XmlReader.Create(xmlTextReader))
                     {
                         var xslTransform = new XslCompiledTransform();
-                        xslTransform.Load(_xslReader);
+                        xslTransform.Load(xslReader);
 
                         var settings = new XmlWriterSettings
                         {
@@ -104,7 +104,7 @@ namespace Application.Utilities
                         {
                             using (var xmlWriter = XmlWriter.Create(textWriter, settings))
                             {
-                                xslTransform.Transform(_xmlReader, xmlWriter);
+                                xslTransform.Transform(xmlReader, xmlWriter);
                             }
                             // Read only after the inner using has disposed the XmlWriter, so all
                             // buffered output has been flushed into the string.
@@ -136,12 +136,12 @@ namespace Application.Utilities
 
         private static T GetItem<T>(DataRow dr)
         {
-            Type temp = typeof(T);
+            Type typeObj = typeof(T);
             T obj = Activator.CreateInstance<T>();
 
             foreach (DataColumn column in dr.Table.Columns)
             {
-                foreach (PropertyInfo pro in temp.GetProperties())
+                foreach (PropertyInfo pro in typeObj.GetProperties())
                 {
                     // Columns and properties are compared case-insensitively via ToUpper. DBNull
                     // values are skipped, leaving the default. The value is assigned without
