@@ -163,8 +163,7 @@ namespace Application.Utilities
                 lst = new List<T>();
                 foreach (DataRow r in dt.Rows)
                 {
-                    T item = GetItem<T>(r);
-                    lst.Add(item);
+                    lst.Add(GetItem<T>(r));
                 }
             }
 
@@ -347,7 +346,7 @@ namespace Application.Utilities
                 }
 
                 // The closing boundary carries the trailing "--" that ends the multipart body.
-                var trailer = System.Text.Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
+                var trailer = Encoding.ASCII.GetBytes("\r\n--" + boundary + "--\r\n");
                 rs.Write(trailer, 0, trailer.Length);
                 rs.Close();
 
@@ -404,8 +403,7 @@ namespace Application.Utilities
                     int num;
                     // A number that overflows int fails TryParse and falls to the else branch, so
                     // ".1" is appended rather than incremented.
-                    var result = int.TryParse(splitedUpFileName.Last(), out num);
-                    if (result)
+                    if (int.TryParse(splitedUpFileName.Last(), out num))
                     {
                         string newFileName =
                             string.Format("{0}.{1}{2}", string.Join(".", splitedUpFileName, 0, splitedUpFileName.Length - 1), num + 1, Path.GetExtension(destFilePath));
